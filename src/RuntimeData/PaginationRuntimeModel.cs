@@ -1,0 +1,12 @@
+namespace Seldalia.AppCommon.RuntimeData
+{
+    /// <summary>
+    /// Plain data for page selections; both default to 0.
+    /// </summary>
+    public class PaginationRuntimeModel
+    {
+        public int CurrntSelectedPage { get; set; }
+
+        public int SelectedPageInArtWorkScene { get; set; }
+    }
+}

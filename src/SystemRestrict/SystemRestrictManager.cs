@@ -1,0 +1,59 @@
+using UnityEngine;
+using Seldalia.AppCommon.System;
+
+namespace Seldalia.AppCommon.SystemRestrict
+{
+    /// <summary>
+    /// Applies the platform's capture restrictions once at startup; the set of restrictions is
+    /// chosen by the runtime platform.
+    /// </summary>
+    public class SystemRestrictManager : SingletonMonoBehaviour<SystemRestrictManager>
+    {
+        private ABaseSystemRestrict[] RestrictSystemArray { get; set; }
+        void Start()
+        {
+            var current = Application.platform;
+            switch (current)
+            {
+                //UWP
+                case RuntimePlatform.WSAPlayerX86:
+                case RuntimePlatform.WSAPlayerX64:
+                case RuntimePlatform.WSAPlayerARM:
+                    // The UWP restriction's methods are all empty, so this entry has no effect.
+                    RestrictSystemArray = new ABaseSystemRestrict[] { new UWPCaptureRestrict() };
+                    break;
+                //PS4
+                case RuntimePlatform.PS4:
+                    RestrictSystemArray = new ABaseSystemRestrict[] { new PS4VideoRecodingRestrict(), new PS4LiveStreamingRestrict(),
+                        new PS4SharePlayRestrict(), new PS4ScreenShotRestrict() };
+                    break;
+                default:
+                    // An empty array keeps both loops below valid on platforms without
+                    // restrictions.
+                    RestrictSystemArray = new ABaseSystemRestrict[] {};
+                    break;
+            }
+            // Init must run before RestrictSystem, and Terminate only after both.
+            foreach (var i in RestrictSystemArray)
+            {
+                i.Init();
+                i.RestrictSystem();
+                if (i.IsTerminatePostRestrict())
+                {
+                    i.Terminate();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Terminate is called for every restriction, including ones already terminated in Start.
+        /// </summary>
+        void OnApplicationQuit()
+        {
+            foreach (var i in RestrictSystemArray)
+            {
+                i.Terminate();
+            }
+        }
+    }
+}
