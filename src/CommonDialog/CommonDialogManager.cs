@@ -55,6 +55,8 @@ namespace Seldalia.AppCommon.CommonDialog
             // moves the input cursor, and the cursor reads the view's active buttons.
             targetCommonDialogView.Init(targetCommonDialogInputViewer.SelectButton);
             targetCommonDialogInputViewer.Init(() => targetCommonDialogView.SelectableButtons);
+            // The asset paths are set by now, so the first Open finds the master data loaded.
+            LoadDialogMasterData();
         }
 
         /// <summary>

@@ -16,12 +16,18 @@ namespace Seldalia.AppCommon.RuntimeDevice
         /// </summary>
         protected override void Init()
         {
+            //UWP(Xbox)実行時はデバイス名を取得する
+            if (Application.platform == RuntimePlatform.WSAPlayerX86 || Application.platform == RuntimePlatform.WSAPlayerX64 || Application.platform == RuntimePlatform.WSAPlayerARM)
+            {
+                DeviceModelName = SystemInfo.deviceModel;
+            }
+
             //EditorとStandAlone実行時
 
             if (DeviceModelName == null)
             {
-                // DeviceModelName is never set before Init, so this branch always runs; any
-                // platform other than the Windows player, editor included, counts as PlayStation.
+                // DeviceModelName is set only on the UWP players; any other platform than the
+                // Windows player, editor included, counts as PlayStation.
                 DeviceModel = Application.platform == RuntimePlatform.WindowsPlayer ? DeviceModelType.PC : DeviceModelType.PlayStation;
                 return;
             }

@@ -35,7 +35,7 @@ namespace Seldalia.AppCommon.Sample
         {
             // The callback is where the sprites for the chosen language would be set; here it only
             // logs.
-            languageSettingController.Init(action: () => Debug.Log("ローカライズ言語のSpriteを設定する処理"));
+            languageSettingController.Init(setLocalizeLanguageTextSpriteAction: () => Debug.Log("ローカライズ言語のSpriteを設定する処理"));
             languageSettingController.ShowLanguageSetting();
         }
     }
