@@ -94,7 +94,7 @@ namespace Example
                     Player.RunFor(seconds);
                     return;
                 case "screen" when words.Length == 1:
-                    Console.Write(Player.ScreenListing());
+                    Console.WriteLine(Player.ScreenListing().TrimEnd());
                     return;
                 case "quit" when words.Length == 1:
                     Player.Quit();

@@ -32,7 +32,6 @@ namespace UnityEngine
         public int x, y;
         public Vector2Int(int x, int y) { this.x = x; this.y = y; }
         public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x}, {y})";
     }
 
     [Serializable]
@@ -60,10 +59,8 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f, 1f);
-        public override string ToString() => FormattableString.Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
     }
 
     // Fields named as Unity's JSON form names them: {"x","y","width","height"}.
@@ -72,7 +69,6 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public override string ToString() => FormattableString.Invariant($"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})");
     }
 
     public static class Mathf
@@ -95,8 +91,8 @@ namespace UnityEngine
         [SerializeField] private float m_Time;
         [SerializeField] private float m_Value;
         public Keyframe(float time, float value) { m_Time = time; m_Value = value; }
-        public float time { get => m_Time; set => m_Time = value; }
-        public float value { get => m_Value; set => m_Value = value; }
+        public float time => m_Time;
+        public float value => m_Value;
     }
 
     [Serializable]
@@ -109,8 +105,6 @@ namespace UnityEngine
             m_Keys = (Keyframe[])(keys ?? new Keyframe[0]).Clone();
             Array.Sort(m_Keys, (p, q) => p.time.CompareTo(q.time));
         }
-
-        public Keyframe[] keys => (Keyframe[])m_Keys.Clone();
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));

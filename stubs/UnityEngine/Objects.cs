@@ -83,8 +83,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal RootKind m_Kind = RootKind.Scene; // meaningful on root objects
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -1,0 +1,41 @@
+using System;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Seldalia.AppCommon.Tests
+{
+    /// <summary>
+    /// In-process tests on the stand-in loop: each starts from an empty player with its own PlayerPrefs file.
+    /// </summary>
+    public abstract class LoopTest : IDisposable
+    {
+        protected LoopTest()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_FILE", ExampleRun.NewPlayerPrefsFile());
+            Player.Reset();
+            Player.Start();
+        }
+
+        public void Dispose()
+        {
+            Player.Reset();
+        }
+
+        protected static T Await<T>(Task<T> task)
+        {
+            for (var frame = 0; frame < 600 && !task.IsCompleted; frame++)
+            {
+                Player.RunFrame();
+            }
+            Assert.True(task.IsCompleted, "the task did not complete on the loop");
+            return task.Result;
+        }
+
+        protected static T Add<T>(string name) where T : Component
+        {
+            return new GameObject(name).AddComponent<T>();
+        }
+    }
+}
