@@ -171,7 +171,7 @@ namespace Example
 
             var localizeCanvas = CanvasRoot("SampleLocalizeController");
             var localize = localizeCanvas.gameObject.AddComponent<SampleLocalizeController>();
-            Set(localize, "targetLocalizeLanguege", LocalizeLanguage.Japanese);
+            Set(localize, "targetLocalizeLanguege", LocalizeLanguage.French);
             Set(localize, "localizeText", Label(Node("LanguageLabel", localizeCanvas.transform, -760, 500, 400, 60)));
 
             BuildPlatformCanvasScaleManager();
@@ -361,7 +361,7 @@ namespace Example
         {
             var canvas = CanvasRoot("ScreenModeCanvas");
             var scaler = canvas.gameObject.AddComponent<CanvasScaler>();
-            scaler.referenceResolution = new Vector2(1920, 1080);
+            scaler.referenceResolution = new Vector2(3840, 2160);
             var changer = canvas.gameObject.AddComponent<ScreenModeChanger>();
             Set(changer, "targetCanvasScaler", scaler);
 

@@ -25,19 +25,27 @@ namespace Seldalia.AppCommon.Tests
                 UseShellExecute = false,
             };
             start.Environment["LANG"] = "C.UTF-8";
-            start.Environment["UNITY_PLAYERPREFS_FILE"] = NewPlayerPrefsFile();
+            var prefs = NewPlayerPrefsFile();
+            start.Environment["UNITY_PLAYERPREFS_FILE"] = prefs;
             foreach (var (name, value) in settings)
             {
                 start.Environment[name] = value;
             }
 
-            using var process = Process.Start(start);
-            var output = process.StandardOutput.ReadToEndAsync();
-            process.StandardInput.Write(script.Replace(";", "\n") + "\n");
-            process.StandardInput.Close();
-            Assert.True(process.WaitForExit(120_000), "the example did not end");
-            Assert.Equal(0, process.ExitCode);
-            return output.Result;
+            try
+            {
+                using var process = Process.Start(start);
+                var output = process.StandardOutput.ReadToEndAsync();
+                process.StandardInput.Write(script.Replace(";", "\n") + "\n");
+                process.StandardInput.Close();
+                Assert.True(process.WaitForExit(120_000), "the example did not end");
+                Assert.Equal(0, process.ExitCode);
+                return output.Result;
+            }
+            finally
+            {
+                File.Delete(prefs); // the fresh file only; a file passed in the settings is the caller's
+            }
         }
 
         public static string NewPlayerPrefsFile()
@@ -53,8 +61,8 @@ namespace Seldalia.AppCommon.Tests
             var at = output.LastIndexOf("> " + command + "\n", StringComparison.Ordinal);
             Assert.True(at >= 0, "no command " + command);
             var rest = output.Substring(at + command.Length + 3);
-            var next = rest.IndexOf("\n> ", StringComparison.Ordinal);
-            return next < 0 ? rest : rest.Substring(0, next + 1);
+            var next = ("\n" + rest).IndexOf("\n> ", StringComparison.Ordinal);
+            return next < 0 ? rest : rest.Substring(0, next);
         }
 
         /// <summary>
