@@ -179,5 +179,15 @@ namespace UnityEngine.UI
                 verticalNormalizedPosition = value.y;
             }
         }
+
+        // Keeps the content inside the viewport's bounds after everything has moved it this frame (Unity's
+        // Clamped movement; its default Elastic one springs back to the same bounds).
+        private void LateUpdate()
+        {
+            if (m_Content == null) return;
+            var p = m_Content.localPosition;
+            float hiddenX = Math.Max(0f, m_Content.sizeDelta.x - ViewSize.x), hiddenY = Math.Max(0f, m_Content.sizeDelta.y - ViewSize.y);
+            m_Content.localPosition = new Vector3(Math.Clamp(p.x, -hiddenX, 0f), Math.Clamp(p.y, 0f, hiddenY), p.z);
+        }
     }
 }
