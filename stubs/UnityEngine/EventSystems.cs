@@ -33,7 +33,6 @@ namespace UnityEngine.EventSystems
         // The first enabled EventSystem.
         public static EventSystem current => s_Systems.Count > 0 ? s_Systems[0] : null;
 
-        public GameObject currentSelectedGameObject => m_CurrentSelected;
         public void SetSelectedGameObject(GameObject selected) => m_CurrentSelected = selected;
 
         private void OnEnable() => s_Systems.Add(this);

@@ -147,10 +147,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
-                }
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             // [DisallowMultipleComponent]: a second one is not added; the one already there is returned.
             for (var t = componentType; t != null && t != typeof(Component); t = t.BaseType)

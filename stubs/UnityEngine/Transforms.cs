@@ -30,8 +30,6 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -55,7 +53,7 @@ namespace UnityEngine
         }
     }
 
-    // Size comes from sizeDelta; positions are the Transform's (localPosition = anchoredPosition here).
+    // Size comes from sizeDelta; positions are the Transform's.
     public sealed class RectTransform : Transform
     {
         [SerializeField] private Vector2 m_SizeDelta;
@@ -70,12 +68,6 @@ namespace UnityEngine
         }
 
         public Rect rect => new Rect(0f, -m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y);
-
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
 
         // Offset of the upper-right corner from its anchor: setting it grows sizeDelta by the change.
         public Vector2 offsetMax
