@@ -33,6 +33,24 @@ namespace Seldalia.AppCommon.Tests
             return task.Result;
         }
 
+        /// <summary>
+        /// Runs the test with the platform and device-model settings, then clears them.
+        /// </summary>
+        internal static void WithSettings(string platform, string deviceModel, Action test)
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+            Environment.SetEnvironmentVariable("UNITY_DEVICE_MODEL", deviceModel);
+            try
+            {
+                test();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+                Environment.SetEnvironmentVariable("UNITY_DEVICE_MODEL", null);
+            }
+        }
+
         protected static T Add<T>(string name) where T : Component
         {
             return new GameObject(name).AddComponent<T>();

@@ -163,15 +163,8 @@ namespace Seldalia.AppCommon.Tests
         [InlineData("WSAPlayerARM", "XBOX")]
         public void APlatformAffectedAssetAddsThePlatformFolder(string platform, string folder)
         {
-            Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
-            try
-            {
-                Assert.Equal("UsingMipMaps/UI/Japanese/" + folder + "/UIAtlas", Init("Art_000", true).GetUISpriteAtlasPath());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
-            }
+            WithSettings(platform, null,
+                () => Assert.Equal("UsingMipMaps/UI/Japanese/" + folder + "/UIAtlas", Init("Art_000", true).GetUISpriteAtlasPath()));
         }
 
         [Fact]
@@ -239,17 +232,7 @@ namespace Seldalia.AppCommon.Tests
         [InlineData("PS4", "PC", DeviceModelType.PlayStation)]
         public void TheDeviceIsToldFromThePlatformAndTheDeviceName(string platform, string deviceModel, DeviceModelType expected)
         {
-            Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
-            Environment.SetEnvironmentVariable("UNITY_DEVICE_MODEL", deviceModel);
-            try
-            {
-                Assert.Equal(expected, new RuntimeDeviceManager().DeviceModel);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
-                Environment.SetEnvironmentVariable("UNITY_DEVICE_MODEL", null);
-            }
+            LoopTest.WithSettings(platform, deviceModel, () => Assert.Equal(expected, new RuntimeDeviceManager().DeviceModel));
         }
     }
 }
