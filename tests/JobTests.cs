@@ -47,8 +47,8 @@ namespace Seldalia.AppCommon.Tests
                 "ライブラリ（SharePlay）の初期化結果：0", "シェアプレイ機能を禁止した結果：0",
                 "ライブラリ（ScreenShot）の初期化結果：0", "スクリーンショット機能を禁止した結果：0");
             Assert.DoesNotContain("（LiveStreaming）の終了結果", start);
-            Assert.EndsWith(
-                "[Log] ライブラリ（VideoRecording）の終了結果：0\n[Log] ライブラリ（LiveStreaming）の終了結果：0\n" +
+            Assert.EndsWith("PlatformText text=\"PSシリーズ \\n PS4\" pos=(0,0) size=(1200,200) alpha=1.00\n" +
+                "[Log] ライブラリ（LiveStreaming）の終了結果：0\n" +
                 "[Log] ライブラリ（SharePlay）の終了結果：0\n[Log] ライブラリ（ScreenShot）の終了結果：0\n", output);
             AssertNoErrors(output);
         }

@@ -9,8 +9,12 @@ using Seldalia.AppCommon.LocalStorage;
 using Seldalia.AppCommon.Pagination;
 using Seldalia.AppCommon.RuntimeDevice;
 using Seldalia.AppCommon.Sample;
+using Seldalia.AppCommon.System;
 using Seldalia.AppCommon.UserData;
+using Seldalia.AppCommon.UserInput;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.U2D;
 using Xunit;
@@ -115,6 +119,25 @@ namespace Seldalia.AppCommon.Tests
             Assert.Equal(1, Player.ErrorCount);
             manager.RemoveAssetReference(AtlasPath);
         }
+
+        [Fact]
+        public void AnAtlasLoadStartedWhileAnotherIsInFlightEndsWithTheAtlasAndOneReference()
+        {
+            Add<CoroutineInsteadManager>("CoroutineInsteadManager");
+            AssetPathManagerTests.Init("Art_000");
+            var loader = new InputKeyGuideSpriteAtlasLoader();
+            var first = loader.LoadSpriteAtlas();
+            var second = loader.LoadSpriteAtlas();
+
+            Player.RunFor(1);
+            Assert.True(first.IsCompletedSuccessfully);
+            Assert.True(second.IsCompletedSuccessfully, second.Exception?.ToString());
+            var atlas = loader.SpriteAtlasData;
+            Assert.NotNull(atlas);
+
+            loader.RemoveSpriteAtlas();
+            Assert.NotSame(atlas, Await(AssetLoadManager.Instance.LoadAsset<SpriteAtlas>("UsingMipMaps/KeyGuide/Japanese/KeyGuideAtlas")));
+        }
     }
 
     public class AssetPathManagerTests : LoopTest
@@ -128,7 +151,7 @@ namespace Seldalia.AppCommon.Tests
             };
         }
 
-        private static AssetPathManager Init(string artAtlasName, bool isUIAffectedPlatform = false)
+        internal static AssetPathManager Init(string artAtlasName, bool isUIAffectedPlatform = false)
         {
             UserDataManager.Instance.SelectedLocalizeLanguage = LocalizeLanguage.Japanese;
             var manager = AssetPathManager.Instance;
@@ -229,10 +252,70 @@ namespace Seldalia.AppCommon.Tests
         [InlineData("WSAPlayerX64", "Xbox One S", DeviceModelType.XboxUpscaleUhd)]
         [InlineData("WSAPlayerX64", "Surface Pro", DeviceModelType.PC)]
         [InlineData("WindowsPlayer", "Xbox Series X", DeviceModelType.PC)]
+        [InlineData("WindowsEditor", "Xbox Series X", DeviceModelType.PC)]
         [InlineData("PS4", "PC", DeviceModelType.PlayStation)]
         public void TheDeviceIsToldFromThePlatformAndTheDeviceName(string platform, string deviceModel, DeviceModelType expected)
         {
             LoopTest.WithSettings(platform, deviceModel, () => Assert.Equal(expected, new RuntimeDeviceManager().DeviceModel));
+        }
+    }
+
+    public class SystemRuleTests : LoopTest
+    {
+        [Fact]
+        public void PopTakesTheLastItemEvenWhenAnEarlierOneIsEqual()
+        {
+            var stack = new CustomStack<string> { "a", "b" };
+            stack.Push("a");
+
+            Assert.Equal("a", stack.Pop());
+            Assert.Equal("b", stack.Pop());
+            Assert.Equal("a", stack.Pop());
+        }
+
+        [Fact]
+        public void ASingletonLookedUpBeforeItsAwakeStillSurvivesTheNextSceneLoad()
+        {
+            CoroutineInsteadManager manager = null;
+            Player.RegisterScene(0, "Boot", () =>
+            {
+                manager = Add<CoroutineInsteadManager>("CoroutineInsteadManager");
+                Assert.Same(manager, SingletonMonoBehaviour<CoroutineInsteadManager>.Instance);
+            });
+            Player.RegisterScene(1, "Next", () => { });
+            Player.LoadFirstScene(0);
+
+            SceneManager.LoadScene(1);
+            Player.RunFor(0.1f);
+            Assert.Equal("Next", SceneManager.GetActiveScene().name);
+            Assert.True(manager != null, "the singleton was destroyed with the boot scene");
+        }
+    }
+
+    public class CommonDialogManagerTests : LoopTest
+    {
+        [Fact]
+        public void ADialogTypeMissingFromTheMasterDataLeavesInputWorking()
+        {
+            var console = Console.Out;
+            var output = new global::System.IO.StringWriter();
+            Example.Scenes.Boot("input");
+            Console.SetOut(output);
+            try
+            {
+                SingletonMonoBehaviour<CommonDialogManager>.Instance.Open(CommonDialogType.None, new CommonDialogModel(new UnityAction[0]));
+                Player.RunFor(1);
+                Player.KeyDown(KeyCode.Z);
+                Player.RunFrame();
+                Player.PressAction("Submit", false);
+                Player.RunFrame();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Equal("[Error] 該当のダイアログ情報は見つかりませんでした：None\n[Log] Sample1:決定入力\n", output.ToString().Replace("\r", ""));
         }
     }
 }

@@ -67,7 +67,8 @@ namespace Seldalia.AppCommon.AssetLoader
             }
 
             //キャンセルの可能性があれば設定する
-            CancelTokenSource = new CancellationTokenSource();
+            var cancelTokenSource = new CancellationTokenSource();
+            CancelTokenSource = cancelTokenSource;
             //次に読み込むパスを取得する
             var nextLoadPath = GetAssetPath();
             //ロードパスの設定
@@ -76,11 +77,11 @@ namespace Seldalia.AppCommon.AssetLoader
             IsLoading = true;
 
             // A new token source replaces any earlier one, so only the latest load can be
-            // cancelled through RemoveSpriteAtlas.
+            // cancelled through RemoveSpriteAtlas; each load disposes only its own.
             Debug.LogFormat("画像パスの読み込み:{0}", LoadAssetPath);
 
             //アセットを読み込む
-            var sprite = await AssetLoadManager.Instance.LoadAsset<SpriteAtlas>(nextLoadPath, CancelTokenSource.Token);
+            var sprite = await AssetLoadManager.Instance.LoadAsset<SpriteAtlas>(nextLoadPath, cancelTokenSource.Token);
 
             //データが削除されていたら削除する
             if (LoadedSpriteLists.Contains(nextLoadPath))
@@ -108,8 +109,11 @@ namespace Seldalia.AppCommon.AssetLoader
             }
 
             //キャンセル用のトークンを解放する
-            CancelTokenSource.Dispose();
-            CancelTokenSource = null; //削除
+            cancelTokenSource.Dispose();
+            if (CancelTokenSource == cancelTokenSource)
+            {
+                CancelTokenSource = null; //削除
+            }
         }
 
         /// <summary>

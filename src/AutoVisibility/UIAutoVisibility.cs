@@ -47,7 +47,7 @@ namespace Seldalia.AppCommon.AutoVisibility
         
         private float CurrentFadeOutTime { get; set; }
 
-        private void Reset()
+        protected virtual void Reset()
         {
             targetUIFadeController = GetComponent<UIFadeController>();
         }

@@ -15,8 +15,9 @@ namespace Seldalia.AppCommon.AutoVisibility
         [SerializeField]
         private EventTrigger targetEventTrigger;
 
-        private void Reset()
+        protected override void Reset()
         {
+            base.Reset();
             targetEventTrigger = GetComponent<EventTrigger>();
         }
 

@@ -118,6 +118,10 @@ namespace Seldalia.AppCommon.CommonDialog
 
         private void ClickSelectedButton(InputAction.CallbackContext context)
         {
+            if (!IsSelectable)
+            {
+                return;
+            }
             SelectableButtons[CurrentActiveButtonIndex].onClick.Invoke();
         }
 

@@ -78,9 +78,10 @@ namespace Seldalia.AppCommon.CommonDialog
             if (data == null)
             {
                 Debug.LogErrorFormat("該当のダイアログ情報は見つかりませんでした：{0}",dialogType.ToString());
+                SingletonMonoBehaviour<UserInputManager>.Instance.EnableInputViewer();
+                return;
             }
 
-            // Runs even when no entry matched, so the model then holds null dialog info.
             dialogModel.SetDialogInfo(data);
 
             // A second Open replaces a pending one; input is re-enabled before the new open

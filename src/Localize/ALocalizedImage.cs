@@ -16,7 +16,7 @@ namespace Seldalia.AppCommon.Localize
 
         protected string LoadAssetPath { get; set; }
 
-        private void Reset()
+        protected virtual void Reset()
         {
             targetImage = GetComponent<Image>();
         }
@@ -39,6 +39,12 @@ namespace Seldalia.AppCommon.Localize
             Debug.LogFormat("Obj:{0} Path:{1}", gameObject.name, LoadAssetPath);
 
             var localizeSprite = await LoadLocalizeContent(LoadAssetPath);
+
+            // Destroyed while loading: OnDestroy cancelled the load and the Image is gone.
+            if (this == null)
+            {
+                return;
+            }
 
             SetLocalizeContent(localizeSprite);
 

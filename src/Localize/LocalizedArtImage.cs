@@ -50,8 +50,9 @@ namespace Seldalia.AppCommon.Localize
         /// <summary>
         /// コンポーネント初期化メソッド
         /// </summary>
-        private void Reset()
+        protected override void Reset()
         {
+            base.Reset();
             targetAdjustedArtImage = GetComponent<PaginationAdjustedArtImage>();
             targetUIFadeController = GetComponent<UIFadeController>();
         }

@@ -26,9 +26,9 @@ namespace Seldalia.AppCommon.RuntimeDevice
 
             if (DeviceModelName == null)
             {
-                // DeviceModelName is set only on the UWP players; any other platform than the
-                // Windows player, editor included, counts as PlayStation.
-                DeviceModel = Application.platform == RuntimePlatform.WindowsPlayer ? DeviceModelType.PC : DeviceModelType.PlayStation;
+                // DeviceModelName is set only on the UWP players; any other platform than PS4,
+                // editor included, counts as PC.
+                DeviceModel = Application.platform == RuntimePlatform.PS4 ? DeviceModelType.PlayStation : DeviceModelType.PC;
                 return;
             }
 

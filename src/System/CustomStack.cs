@@ -12,9 +12,7 @@ namespace Seldalia.AppCommon.System
         {
             // Last() throws on an empty stack.
             T PoppedItem = this.Last();
-            // Remove deletes the first equal item, so with duplicates it can take an earlier copy
-            // than the one returned.
-            this.Remove(PoppedItem);
+            this.RemoveAt(Count - 1);
             return PoppedItem;
         }
 

@@ -74,8 +74,9 @@ namespace Seldalia.AppCommon.System
             {
                 // インスタンスが初めて生成された際に登録する
                 instance = this as T;
-                DontDestroyOnLoad(gameObject);
             }
+            // Instanceの参照でAwake前に登録された場合もシーンをまたいで残す
+            DontDestroyOnLoad(gameObject);
 
             // 初期化
             Init();

@@ -46,13 +46,16 @@ namespace Seldalia.AppCommon.SystemRestrict
         }
 
         /// <summary>
-        /// Terminate is called for every restriction, including ones already terminated in Start.
+        /// Terminate is called for every restriction not already terminated in Start.
         /// </summary>
         void OnApplicationQuit()
         {
             foreach (var i in RestrictSystemArray)
             {
-                i.Terminate();
+                if (!i.IsTerminatePostRestrict())
+                {
+                    i.Terminate();
+                }
             }
         }
     }
