@@ -38,7 +38,7 @@ namespace Seldalia.AppCommon.AssetLoader
         /// <summary>
         /// 今使われているページネーションのデータ
         /// </summary>
-        private PaginationDataModel CurrntPaginationDataModel { get; set; }
+        private PaginationDataModel CurrentPaginationDataModel { get; set; }
 
         /// <summary>
         /// 会話UIで入力するデータ
@@ -95,7 +95,7 @@ namespace Seldalia.AppCommon.AssetLoader
         public string GetSpriteAtlasPath(int pageNumber, ImageCategory category)
         {
             //SpriteAtlasの名前(拡張子を除く)を取得
-            var spriteAtlasName = CurrntPaginationDataModel.SpriteAtlasData.Name;
+            var spriteAtlasName = CurrentPaginationDataModel.SpriteAtlasData.Name;
 
             // Atlas names are expected to end in "_" plus a number; everything after the last
             // underscore is replaced by the page number.
@@ -117,8 +117,8 @@ namespace Seldalia.AppCommon.AssetLoader
             // The page is zero-padded to three digits: page 7 gives "Art_007", and page 1000 gives
             // four digits.
             return string.Format("{0}/{1}/{2}/{3}{4:D3}",
-                                 CurrntPaginationDataModel.SpriteAtlasData.CommonPath,
-                                 CurrntPaginationDataModel.SpriteAtlasData.GetAssetPath(),
+                                 CurrentPaginationDataModel.SpriteAtlasData.CommonPath,
+                                 CurrentPaginationDataModel.SpriteAtlasData.GetAssetPath(),
                                  imageCategoryString,
                                  spriteAtlasName,
                                  pageNumber);
@@ -132,7 +132,7 @@ namespace Seldalia.AppCommon.AssetLoader
         {
             // Init selects the art set by default, so GetSpriteAtlasPath and GetPageLayoutDataPath
             // work before any switch.
-            CurrntPaginationDataModel = PaginationArtData;
+            CurrentPaginationDataModel = PaginationArtData;
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace Seldalia.AppCommon.AssetLoader
         /// </summary>
         public void SetCreditSprite()
         {
-            CurrntPaginationDataModel = PaginationCreditData;
+            CurrentPaginationDataModel = PaginationCreditData;
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace Seldalia.AppCommon.AssetLoader
         public string GetPageLayoutDataPath()
         {
             // Unlike the sprite atlas paths, layout and dialogue paths have no mip map prefix.
-            return string.Format("{0}/{1}/{2}", CurrntPaginationDataModel.PageLayoutData.CommonPath, CurrntPaginationDataModel.PageLayoutData.GetAssetPath(), CurrntPaginationDataModel.PageLayoutData.Name);
+            return string.Format("{0}/{1}/{2}", CurrentPaginationDataModel.PageLayoutData.CommonPath, CurrentPaginationDataModel.PageLayoutData.GetAssetPath(), CurrentPaginationDataModel.PageLayoutData.Name);
         }
 
         /// <summary>

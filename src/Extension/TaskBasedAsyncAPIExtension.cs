@@ -19,7 +19,7 @@ namespace Seldalia.AppCommon.Extension
             // The coroutine runs on the shared manager object, so it keeps running regardless of
             // which caller awaits it.
             SingletonMonoBehaviour<CoroutineInsteadManager>.Instance
-                    .RegisterCoroutione(coroutine,()=>tcs.TrySetResult(true));
+                    .RegisterCoroutine(coroutine,()=>tcs.TrySetResult(true));
             return tcs.Task.GetAwaiter();
         }
     }

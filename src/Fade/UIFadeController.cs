@@ -100,12 +100,12 @@ namespace Seldalia.AppCommon.Fade
         /// フェードイン・フェードアウトに共通である、フェードの動作のメソッド
         /// </summary>
         /// <param name="fadeTime">フェードにかける時間</param>
-        /// <param name="clucTime">フェードに合わせた時間計算のメソッド</param>
-        private IEnumerator Fade(float fadeTime, Func<float, float> clucTime)
+        /// <param name="calcTime">フェードに合わせた時間計算のメソッド</param>
+        private IEnumerator Fade(float fadeTime, Func<float, float> calcTime)
         {
             PreFade();
             var deltaTime = 0f;
-            SetUIAlpha(fadeAnimationCurve.Evaluate(clucTime(deltaTime)));
+            SetUIAlpha(fadeAnimationCurve.Evaluate(calcTime(deltaTime)));
 
             // do-while runs at least one frame, and the last step may pass the end time. Example:
             // fadeTime 0.5 and deltaTime reaching 0.52 evaluate the curve at 1.04, so the curve
@@ -114,7 +114,7 @@ namespace Seldalia.AppCommon.Fade
             {
                 yield return null;
                 deltaTime += Time.deltaTime;
-                SetUIAlpha(fadeAnimationCurve.Evaluate(clucTime(deltaTime)));
+                SetUIAlpha(fadeAnimationCurve.Evaluate(calcTime(deltaTime)));
             } while (deltaTime < fadeTime);
 
             PostFade();

@@ -38,8 +38,8 @@ namespace Seldalia.AppCommon.MouseUI
         public void UpdateValidScrollButton()
         {
             //表示中のページによりボタンの有効・無効をを切り替える
-            ChangeButtonImageAlpha(Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage != MaxPageCount - 1, nextButtonCanvasGroup);
-            ChangeButtonImageAlpha( 0 != Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage, prevButtonCanvasGroup);
+            ChangeButtonImageAlpha(Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage != MaxPageCount - 1, nextButtonCanvasGroup);
+            ChangeButtonImageAlpha( 0 != Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage, prevButtonCanvasGroup);
         }
 
         public void SetNextPageButtonClickEvent(Action nextPageAction)

@@ -133,15 +133,15 @@ namespace Seldalia.AppCommon.Pagination
             // If the current page is at or below 0 it counts as the first page, even when
             // MaxPageCount is 1. With a single page, the first branch always wins over the
             // last-page branch.
-            if (Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage <= 0)
+            if (Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage <= 0)
             {
                 path += FirstPageKeyGuideImagePath;
             }
-            else if (0 < Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage && Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage < (MaxPageCount - 1))
+            else if (0 < Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage && Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage < (MaxPageCount - 1))
             {
                 path += MiddlePageKeyGuideImagePath;
             }
-            else if ((MaxPageCount - 1) <= Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage)
+            else if ((MaxPageCount - 1) <= Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage)
             {
                 path += LastPageKeyGuideImagePath;
             }
@@ -330,7 +330,7 @@ namespace Seldalia.AppCommon.Pagination
             var existLeftImageArray =
                 ActiveSelectableArtImages
                 .Select((content, index) => new { Content = content, Index = index })
-                .Where(image => ExsitOtherImageLeftSide(image.Content, selectedImageRect))
+                .Where(image => ExistOtherImageLeftSide(image.Content, selectedImageRect))
                 .ToArray();
 
             //左側に存在する画像その物の配列
@@ -393,7 +393,7 @@ namespace Seldalia.AppCommon.Pagination
         /// <summary>
         /// 対象画像が左側に存在しているか。
         /// </summary>
-        private bool ExsitOtherImageLeftSide(LocalizedArtImage targetArtImage, Rect selectedImageRect)
+        private bool ExistOtherImageLeftSide(LocalizedArtImage targetArtImage, Rect selectedImageRect)
         => targetArtImage.TargetArtImageLayout.PositionX + targetArtImage.TargetArtImageLayout.Width < selectedImageRect.x &&
         ExistOtherImageHorizontally(targetArtImage, selectedImageRect);
 
@@ -575,7 +575,7 @@ namespace Seldalia.AppCommon.Pagination
         private async void MoveToNextPage()
         {
             //現在のページが最大ページだったら処理を抜ける
-            if (Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage == MaxPageCount - 1) return;
+            if (Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage == MaxPageCount - 1) return;
 
             // IsSelectable is cleared and the cursor hidden before awaiting, so Submit and cursor
             // moves are ignored while the page changes. Nothing here turns selection back on; that
@@ -594,7 +594,7 @@ namespace Seldalia.AppCommon.Pagination
         private async void MoveToPreviousPage()
         {
             //現在のページが0だったら処理を抜ける
-            if (Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage == 0) return;
+            if (Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage == 0) return;
 
             PrePageMoving();
             await PreviousPageAction();

@@ -207,7 +207,7 @@ namespace Seldalia.AppCommon.Pagination
                 // Images with no layout get a null page, which never equals the current page, so
                 // they are always hidden.
                 var page = artImage.TargetArtImageLayout?.TargetPage;
-                var currentPage = RuntimeDataManager.Instance.CurrntSelectedPage;
+                var currentPage = RuntimeDataManager.Instance.CurrentSelectedPage;
                 // This also hides preloaded neighbouring pages, so they must be set up again on
                 // the next page turn.
                 if (page != currentPage)
@@ -219,7 +219,7 @@ namespace Seldalia.AppCommon.Pagination
             foreach (var artBackgroundImage in backgroundArtImages)
             {
                 var page = artBackgroundImage.TargetArtImageLayout?.TargetPage;
-                var currentPage = RuntimeDataManager.Instance.CurrntSelectedPage;
+                var currentPage = RuntimeDataManager.Instance.CurrentSelectedPage;
                 if (page != currentPage)
                 {
                     artBackgroundImage.gameObject.SetActive(false);

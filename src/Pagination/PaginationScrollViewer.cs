@@ -75,7 +75,7 @@ namespace Seldalia.AppCommon.Pagination
             // of 1920 and 3 pages, the container is extended by 3840.
             targetContainerRectTransform.offsetMax = new Vector2(paginationWidth, 0);
 
-            CurrentPage = Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage;
+            CurrentPage = Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage;
 
             //作品画像の初期化処理
             targetArtImageViewer.Init(mouseSelectCursorUIAction, mouseUpdateSelectedCursorUIAction, mouseExitCursorUIAction, targetArtImageLayoutArray, isSelectableArtImageAction);
@@ -166,7 +166,7 @@ namespace Seldalia.AppCommon.Pagination
             targetContainerRectTransform.localPosition = new Vector2(endPosX, 0);
 
             //現在のページ数を体験者側に保存しておく
-            Singleton<RuntimeDataManager>.Instance.CurrntSelectedPage = CurrentPage;
+            Singleton<RuntimeDataManager>.Instance.CurrentSelectedPage = CurrentPage;
 
             targetArtImageViewer.DeactivateUnnecessaryImage();
 

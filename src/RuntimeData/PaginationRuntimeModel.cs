@@ -5,7 +5,7 @@ namespace Seldalia.AppCommon.RuntimeData
     /// </summary>
     public class PaginationRuntimeModel
     {
-        public int CurrntSelectedPage { get; set; }
+        public int CurrentSelectedPage { get; set; }
 
         public int SelectedPageInArtWorkScene { get; set; }
     }

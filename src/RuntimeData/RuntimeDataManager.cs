@@ -8,10 +8,10 @@ namespace Seldalia.AppCommon.RuntimeData
     public class RuntimeDataManager : Singleton<RuntimeDataManager>
     {
         private PaginationRuntimeModel TargetRuntimeModel { get; set; } = new PaginationRuntimeModel();
-        public int CurrntSelectedPage
+        public int CurrentSelectedPage
         {
-            get => TargetRuntimeModel.CurrntSelectedPage;
-            set => TargetRuntimeModel.CurrntSelectedPage = value;
+            get => TargetRuntimeModel.CurrentSelectedPage;
+            set => TargetRuntimeModel.CurrentSelectedPage = value;
         }
 
         public int SelectedPageInArtWorkScene

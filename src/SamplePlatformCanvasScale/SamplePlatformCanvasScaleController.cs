@@ -14,10 +14,10 @@ namespace Seldalia.AppCommon.SamplePlatformCanvasScale
 
         private void Start()
         {
-            UpdateDviceType();
+            UpdateDeviceType();
         }
 
-        private void UpdateDviceType()
+        private void UpdateDeviceType()
         {
             // PC and PlayStation share one message; only Xbox models report a resolution class.
             switch (Singleton<RuntimeDeviceManager>.Instance.DeviceModel)

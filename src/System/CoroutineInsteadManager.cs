@@ -9,7 +9,7 @@ namespace Seldalia.AppCommon.System
     /// </summary>
     public class CoroutineInsteadManager : SingletonMonoBehaviour<CoroutineInsteadManager>
     {
-        public void RegisterCoroutione(IEnumerator targetCoroutine, Action callback)
+        public void RegisterCoroutine(IEnumerator targetCoroutine, Action callback)
         {
             StartCoroutine(ProcessCoroutine(targetCoroutine, callback));
         }
