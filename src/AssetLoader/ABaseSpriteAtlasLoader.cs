@@ -81,7 +81,7 @@ namespace Seldalia.AppCommon.AssetLoader
             Debug.LogFormat("画像パスの読み込み:{0}", LoadAssetPath);
 
             //アセットを読み込む
-            var sprite = await AssetLoadManager.Instance.LoadAsset<SpriteAtlas>(nextLoadPath, cancelTokenSource.Token);
+            var spriteAtlas = await AssetLoadManager.Instance.LoadAsset<SpriteAtlas>(nextLoadPath, cancelTokenSource.Token);
 
             //データが削除されていたら削除する
             if (LoadedSpriteLists.Contains(nextLoadPath))
@@ -98,11 +98,11 @@ namespace Seldalia.AppCommon.AssetLoader
                 if (LoadedSpriteLists.Any())
                 {
                     //解放が待ち終わるまで待つ
-                    await WaitRemoveSoundSource();
+                    await WaitRemoveSpriteAtlas();
                 }
 
                 //読み込んだSpriteを設定する
-                SpriteAtlasData = sprite;
+                SpriteAtlasData = spriteAtlas;
 
                 //ロード中のフラグを落とす
                 IsLoading = false;
@@ -120,7 +120,7 @@ namespace Seldalia.AppCommon.AssetLoader
         /// データの解放待ち
         /// </summary>
         /// <returns></returns>
-        protected IEnumerator WaitRemoveSoundSource()
+        protected IEnumerator WaitRemoveSpriteAtlas()
         {
             // Resumes only once every superseded load has released its reference, so
             // SpriteAtlasData is set by the newest load last.

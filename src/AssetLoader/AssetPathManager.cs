@@ -51,15 +51,15 @@ namespace Seldalia.AppCommon.AssetLoader
         /// 初期化＆各データの設定を行う
         /// </summary>
         /// <param name="usingMipMapsPath">使用しているMipMapsのパスのダミー</param>
-        /// <param name="uISpriteAtlasData">UIのデータ</param>
+        /// <param name="uiSpriteAtlasData">UIのデータ</param>
         /// <param name="inputKeySpriteAtlasData">入力キーのデータ</param>
         /// <param name="paginationArtData">アートページのデータ</param>
         /// <param name="paginationCreditData">クレジットのページデータ</param>
         /// <param name="dialogInfoData">会話のデータ</param>
-        public void Init(string usingMipMapsPath, AssetDataModel uISpriteAtlasData, AssetDataModel inputKeySpriteAtlasData, PaginationDataModel paginationArtData, PaginationDataModel paginationCreditData, AssetDataModel dialogInfoData)
+        public void Init(string usingMipMapsPath, AssetDataModel uiSpriteAtlasData, AssetDataModel inputKeySpriteAtlasData, PaginationDataModel paginationArtData, PaginationDataModel paginationCreditData, AssetDataModel dialogInfoData)
         {
             UsingMipMapsPath = usingMipMapsPath;
-            UISpriteAtlasData = uISpriteAtlasData;
+            UISpriteAtlasData = uiSpriteAtlasData;
             InputKeySpriteAtlasData = inputKeySpriteAtlasData;
             PaginationArtData = paginationArtData;
             PaginationCreditData = paginationCreditData;
@@ -99,12 +99,12 @@ namespace Seldalia.AppCommon.AssetLoader
 
             // Atlas names are expected to end in "_" plus a number; everything after the last
             // underscore is replaced by the page number.
-            var frontNumberArray = spriteAtlasName.LastIndexOf("_"); // ファイル名末尾の"_"が見つかったら、末尾の名称を抽出する
+            var lastUnderscoreIndex = spriteAtlasName.LastIndexOf("_"); // ファイル名末尾の"_"が見つかったら、末尾の名称を抽出する
 
             // Every category other than CloseUp maps to the Normal folder.
             var imageCategoryString = category == ImageCategory.CloseUp ? ImageCategory.CloseUp.ToString() : ImageCategory.Normal.ToString();
 
-            if (frontNumberArray < 0)
+            if (lastUnderscoreIndex < 0)
             {
                 Debug.LogErrorFormat("対象のファイル名が正しくつけられていません。default値を返します。：{0}", spriteAtlasName);
                 // A name with no underscore yields null, not a path.
@@ -112,7 +112,7 @@ namespace Seldalia.AppCommon.AssetLoader
             }
 
             // Keeps the underscore, so "Art_001" becomes "Art_".
-            spriteAtlasName = spriteAtlasName.Remove(frontNumberArray + 1);
+            spriteAtlasName = spriteAtlasName.Remove(lastUnderscoreIndex + 1);
 
             // The page is zero-padded to three digits: page 7 gives "Art_007", and page 1000 gives
             // four digits.

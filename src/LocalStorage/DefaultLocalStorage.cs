@@ -21,10 +21,10 @@ namespace Seldalia.AppCommon.LocalStorage
 
             // The key is the type's short name, so two data types with the same name in different
             // namespaces overwrite each other.
-            var serializeData = typeof(T).Name;
+            var typeName = typeof(T).Name;
             var jsonData = JsonUtility.ToJson(data);
             Debug.LogFormat("保存するデータ：{0}", jsonData);
-            PlayerPrefs.SetString(serializeData, jsonData);
+            PlayerPrefs.SetString(typeName, jsonData);
 
             // Written to disk at once instead of waiting for a normal quit.
             PlayerPrefs.Save();

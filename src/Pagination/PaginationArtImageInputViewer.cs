@@ -357,7 +357,7 @@ namespace Seldalia.AppCommon.Pagination
             var existRightImageArray =
                 ActiveSelectableArtImages
                 .Select((content, index) => new { Content = content, Index = index })
-                .Where(image => ExistOtherImageRightImage(image.Content, selectedImageRect))
+                .Where(image => ExistOtherImageRightSide(image.Content, selectedImageRect))
                 .ToArray();
 
             //右側に存在する画像その物の配列
@@ -400,7 +400,7 @@ namespace Seldalia.AppCommon.Pagination
         /// <summary>
         /// 対象画像が右側に存在しているか。
         /// </summary>
-        private bool ExistOtherImageRightImage(LocalizedArtImage targetArtImage, Rect selectedImageRect)
+        private bool ExistOtherImageRightSide(LocalizedArtImage targetArtImage, Rect selectedImageRect)
         => targetArtImage.TargetArtImageLayout.PositionX > selectedImageRect.x + selectedImageRect.width &&
         ExistOtherImageHorizontally(targetArtImage, selectedImageRect);
 

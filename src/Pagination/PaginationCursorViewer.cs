@@ -91,7 +91,7 @@ namespace Seldalia.AppCommon.Pagination
 
             // Wait and fade times of zero show the cursor at once, and the selection callback does
             // nothing.
-            cursorArtImage.SetArtImage(imageArtData, ScreenWidth, (int b, int seq) => { return; }, 0, 0);//カーソルは常に表示
+            cursorArtImage.SetArtImage(imageArtData, ScreenWidth, (_, _) => { return; }, 0, 0);//カーソルは常に表示
         }
         public void ShowCursorUIByPad()
         {

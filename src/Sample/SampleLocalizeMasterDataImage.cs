@@ -80,10 +80,10 @@ namespace Seldalia.AppCommon.Sample
         {
             // Each call adds a reference to the atlas that this class never removes, so destroying
             // the object leaves it cached.
-            var sprite  = await Singleton<AssetLoadManager>.Instance.LoadAsset<UnityEngine.U2D.SpriteAtlas>(path);
+            var spriteAtlas  = await Singleton<AssetLoadManager>.Instance.LoadAsset<UnityEngine.U2D.SpriteAtlas>(path);
 
             // Looks up the localized sprite under the same name as the placeholder sprite.
-            return sprite.GetSprite(targetImage.sprite.name);
+            return spriteAtlas.GetSprite(targetImage.sprite.name);
         }
 
 

@@ -34,13 +34,13 @@ namespace Seldalia.AppCommon.SystemRestrict
                     break;
             }
             // Init must run before RestrictSystem, and Terminate only after both.
-            foreach (var i in RestrictSystemArray)
+            foreach (var restrictSystem in RestrictSystemArray)
             {
-                i.Init();
-                i.RestrictSystem();
-                if (i.IsTerminatePostRestrict())
+                restrictSystem.Init();
+                restrictSystem.RestrictSystem();
+                if (restrictSystem.IsTerminatePostRestrict())
                 {
-                    i.Terminate();
+                    restrictSystem.Terminate();
                 }
             }
         }
@@ -50,11 +50,11 @@ namespace Seldalia.AppCommon.SystemRestrict
         /// </summary>
         void OnApplicationQuit()
         {
-            foreach (var i in RestrictSystemArray)
+            foreach (var restrictSystem in RestrictSystemArray)
             {
-                if (!i.IsTerminatePostRestrict())
+                if (!restrictSystem.IsTerminatePostRestrict())
                 {
-                    i.Terminate();
+                    restrictSystem.Terminate();
                 }
             }
         }
