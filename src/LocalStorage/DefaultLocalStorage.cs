@@ -50,9 +50,7 @@ namespace Seldalia.AppCommon.LocalStorage
 
             Debug.LogFormat("読み込んだデータ：{0}", jsonData);
 
-            var dataSetArray = JsonUtility.FromJson<T>(jsonData);
-
-            return dataSetArray;
+            return JsonUtility.FromJson<T>(jsonData);
         }
     }
 }

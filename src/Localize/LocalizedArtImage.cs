@@ -206,8 +206,7 @@ namespace Seldalia.AppCommon.Localize
         /// </summary>
         private void SetEnableUpdateSelectedEvent(bool isEnable)
         {
-            var selectObject = isEnable ? gameObject : null;
-            EventSystem.current.SetSelectedGameObject(selectObject);
+            EventSystem.current.SetSelectedGameObject(isEnable ? gameObject : null);
         }
 
         /// <summary>

@@ -33,9 +33,7 @@ namespace Seldalia.AppCommon.RuntimeDevice
             }
 
             //スペースを除いて大文字にする
-            var formattedDeviceName = DeviceModelName.Replace(" ", "").ToUpper();
-            //deviceNameをフォーマットする
-            DeviceModelName = formattedDeviceName;
+            DeviceModelName = DeviceModelName.Replace(" ", "").ToUpper();
 
             //以下のパターンで全てのデバイスに対応しているので、予期しない値が入った場合はDeviceModelTypeののデフォルト値が適応される
             //"XboxOne"

@@ -40,8 +40,7 @@ namespace Seldalia.AppCommon.Sample
             TargetLocalStorageData.StorageNumber = 100;
             // Picks an int from 0 to 14 (the upper bound is exclusive) and casts it to the enum,
             // so the value may not name a defined language.
-            var languageEnumCount = UnityEngine.Random.Range(0, 15);
-            TargetLocalStorageData.SelectLanguage = (Localize.LocalizeLanguage)languageEnumCount;
+            TargetLocalStorageData.SelectLanguage = (Localize.LocalizeLanguage)UnityEngine.Random.Range(0, 15);
             
             Debug.LogFormat("設定：\n名前：{0}\n番号：{1}\n言語：{2}", TargetLocalStorageData.StorageName, TargetLocalStorageData.StorageNumber, TargetLocalStorageData.SelectLanguage.ToString());
         }

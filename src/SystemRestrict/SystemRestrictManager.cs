@@ -12,8 +12,7 @@ namespace Seldalia.AppCommon.SystemRestrict
         private ABaseSystemRestrict[] RestrictSystemArray { get; set; }
         void Start()
         {
-            var current = Application.platform;
-            switch (current)
+            switch (Application.platform)
             {
                 //UWP
                 case RuntimePlatform.WSAPlayerX86:
