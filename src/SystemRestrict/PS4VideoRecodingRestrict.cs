@@ -37,8 +37,8 @@ namespace Seldalia.AppCommon.SystemRestrict
         }
 
         /// <summary>
-        /// Returning true makes the manager release the library right after restricting, and it is
-        /// released again on quit.
+        /// Returning true makes the manager release the library right after restricting instead of
+        /// on quit.
         /// </summary>
         public override bool IsTerminatePostRestrict()
         {
